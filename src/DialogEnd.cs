@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class DialogEnd : MonoBehaviour
+{
+	public GameObject dialogController;
+
+	/// <summary>
+	/// Hides the dialog object set in the inspector.
+	/// </summary>
+	public virtual void Hide()
+	{
+		dialogController.SetActive(false);
+	}
+
+	public virtual void Main ()
+	{
+	}
+}
