@@ -15,6 +15,9 @@ public class SoundController : MonoBehaviour
     public AudioSource HornAudioSource;
     public AudioClip HornAudioClip;
 
+    public AudioSource SoundAudioSource;
+    public AudioClip SoundAudioClip;
+
     public virtual void Start()
     {
         // A null or missing clip tests false, so its source is never created and any source
@@ -36,6 +39,9 @@ public class SoundController : MonoBehaviour
 
         if (HornAudioClip)
             HornAudioSource = GameConstants.CreateAudioSource(HornAudioClip, gameObject);
+
+        if (SoundAudioClip)
+            SoundAudioSource = GameConstants.CreateAudioSource(SoundAudioClip, gameObject);
     
     }
 }
