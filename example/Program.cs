@@ -193,9 +193,9 @@ public static class Program
 		fuel.FuelIndicator.AddComponent(typeof(Animator));
 		fuel.FillingIndicator = Obj("FillingIndicator");
 
-		GameObject Station (string name, GameObject level, float z, float side, bool pick)
+		GameObject Station (string name, LevelInfo level, float z, float side, bool pick)
 		{
-			ParkingController station = Add<ParkingController>(name, level, 0, z);
+			ParkingController station = Add<ParkingController>(name, level.gameObject, 0, z);
 			Trigger(station.gameObject, 6);
 			station.isPickPeople = pick;
 			station.isDropPeople = !pick;
@@ -205,12 +205,12 @@ public static class Program
 			station.MainCamera = mainCamera;
 			station.DriveController = drive;
 			station.UpperMenuController = upper;
-			station.ArrowHandler = arrow;
+			station.ArrowHandler = level.ArrowHandler;
 			station.Shade = Obj("Shade", station.gameObject);
 			station.point = Obj("Point", station.gameObject, 3 * side);
 			station.BusPosition1 = Obj("BusPosition1", station.gameObject).transform;
 			station.BusPosition2 = Obj("BusPosition2", station.gameObject).transform;
-			station.People = new GameObject[2];
+			station.People = new GameObject[pick ? level.PickPeople : level.DropPeople];
 			for (int i = 0; i < station.People.Length; i++)
 			{
 				MoveToBus passenger = Add<MoveToBus>("Passenger" + (i + 1), station.gameObject, 6 * side, 2 * i - 1);
@@ -236,15 +236,15 @@ public static class Program
 		{
 			LevelInfo level = Add<LevelInfo>("Level" + (n + 1));
 			level.time = 120 + 60 * n;
-			level.PickPeople = level.DropPeople = 2;
+			level.PickPeople = level.DropPeople = n + 2;
 			level.ArrowHandler = arrow;
 			game.Levels[n] = level.gameObject;
 			objective.Objectives[n] = Obj("Objective" + (n + 1), objective.gameObject);
 			objective.Description[n] = Add<Text>("Description", objective.Objectives[n]);
 			// Level 1 stops to the right of the road, level 2 to its left.
 			float side = n == 0 ? 1 : -1;
-			level.PickStations = new GameObject[] { Station("PickStation", level.gameObject, 20, side, true) };
-			level.DropStations = new GameObject[] { Station("DropStation", level.gameObject, 40, side, false) };
+			level.PickStations = new GameObject[] { Station("PickStation", level, 20, side, true) };
+			level.DropStations = new GameObject[] { Station("DropStation", level, 40, side, false) };
 		}
 	}
 }

@@ -262,7 +262,6 @@ namespace UnityEngine
 	{
 		public static float timeScale = 1;
 		public static float deltaTime { get { return Engine.Step * timeScale; } }
-		public static float time { get { return (float) Engine.now; } }
 	}
 
 	// The frame loop. A scene is a builder registered by name; loading one replaces every object.

@@ -71,12 +71,12 @@ public class GamePlayTests : GameTest
 		Assert.False(Shown("DropStation"));
 		Assert.Equal(GameObject.Find("PickStation").transform, Find<ArrowController>("NavigationArrow").Target);
 		Wait(2.4f);
-		Assert.StartsWith("Pick Up 2 Passengers", Find<Text>("Description").text);
+		Assert.StartsWith("Pick Up 3 Passengers", Find<Text>("Description").text);
 		Wait(5);
 		Assert.False(Shown("ObjectiveDialog"));
 		Wait(0.6f);
 		Assert.Equal("3:00", Game.timeText.text);
-		Assert.Contains("Pick Passengers : 0 / 2", Game.ObjectiveText.text);
+		Assert.Contains("Pick Passengers : 0 / 3", Game.ObjectiveText.text);
 		Wait(2.5f);
 		Assert.Equal("2:58", Game.timeText.text);
 
@@ -217,7 +217,9 @@ public class GamePlayTests : GameTest
 		Wait(7);
 		Assert.InRange(Vector3.Distance(people.position, Vehicle.Gate1.transform.position), 0.1f, start - 1);
 		Assert.True(people.animation.IsPlaying("Walk"));
-		Wait(8.5f);
+		Wait(7.8f);
+		Assert.InRange(Vector3.Distance(people.position, Vehicle.Gate1.transform.position), 0, 0.2f);
+		Wait(0.7f);
 		Assert.False(Shown("People"));
 		Assert.Equal(2, Game.CurrentPickPeople);
 		Assert.True(Shown("Gate1Camera"));

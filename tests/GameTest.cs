@@ -50,9 +50,4 @@ public abstract class GameTest
 	{
 		return (T) GameObject.Find(name).GetComponent(typeof(T));
 	}
-
-	protected static GameObject Child (GameObject parent, int index)
-	{
-		return parent.transform.GetChild(index).gameObject;
-	}
 }

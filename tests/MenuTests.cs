@@ -45,27 +45,30 @@ public class MenuTests : GameTest
 		Assert.True(Shown("SelectionUI"));
 	}
 
+	// Each level button: child 0 its lock, child 1 its marker.
+	static void AssertButtons (int lockFrom, int marked)
+	{
+		for (int i = 0; i < Program.LevelCount; i++)
+		{
+			Transform button = GameObject.Find("Level" + (i + 1)).transform;
+			Assert.Equal(i >= lockFrom, button.GetChild(0).gameObject.activeSelf);
+			Assert.Equal(i == marked, button.GetChild(1).gameObject.activeSelf);
+		}
+	}
+
 	[Fact]
 	public void OpenSelection_FirstRunThenSavedProgress ()
 	{
 		Load("SelectionScene");
 		Assert.Equal(1, GameConstants.TotalLevel);
 		Assert.Equal(1, PlayerPrefs.GetInt("levelLockFrom"));
-		GameObject level1 = GameObject.Find("Level1"), level2 = GameObject.Find("Level2");
-		Assert.False(Child(level1, 0).activeSelf);
-		Assert.True(Child(level1, 1).activeSelf);
-		Assert.True(Child(level2, 0).activeSelf);
-		Assert.False(Child(level2, 1).activeSelf);
+		AssertButtons(1, 0);
 		Assert.False(Shown("LockDialog") || Shown("Loading"));
 
 		PlayerPrefs.SetInt("levelLockFrom", 2);
 		PlayerPrefs.SetInt("levelNo", 1);
 		Load("SelectionScene");
-		level1 = GameObject.Find("Level1");
-		level2 = GameObject.Find("Level2");
-		Assert.False(Child(level2, 0).activeSelf);
-		Assert.False(Child(level1, 1).activeSelf);
-		Assert.True(Child(level2, 1).activeSelf);
+		AssertButtons(2, 1);
 	}
 
 	[Fact]
@@ -75,8 +78,7 @@ public class MenuTests : GameTest
 		Tap("SelectionUI", "LevelBPressed", 1);
 		Assert.True(Shown("LockDialog"));
 		Assert.Equal(0, PlayerPrefs.GetInt("levelNo"));
-		Assert.True(Child(GameObject.Find("Level1"), 1).activeSelf);
-		Assert.False(Child(GameObject.Find("Level2"), 1).activeSelf);
+		AssertButtons(1, 0);
 		Tap("SelectionUI", "OkUnlockDialog");
 		Assert.False(Shown("LockDialog"));
 
@@ -85,8 +87,7 @@ public class MenuTests : GameTest
 		Tap("SelectionUI", "LevelBPressed", 1);
 		Assert.False(Shown("LockDialog"));
 		Assert.Equal(1, PlayerPrefs.GetInt("levelNo"));
-		Assert.False(Child(GameObject.Find("Level1"), 1).activeSelf);
-		Assert.True(Child(GameObject.Find("Level2"), 1).activeSelf);
+		AssertButtons(2, 1);
 	}
 
 	[Fact]
