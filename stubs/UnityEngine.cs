@@ -315,11 +315,12 @@ namespace UnityEngine
 			if (Time.timeScale > 0)
 			{
 				Each("FixedUpdate");
+				List<Collider> colliders = Active<Collider>();
 				foreach (Rigidbody body in Active<Rigidbody>())
 				{
 					body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
 					Collider own = body.collider;
-					foreach (Collider trigger in Active<Collider>())
+					foreach (Collider trigger in colliders)
 						if (own && trigger.isTrigger && trigger != own && own.Overlaps(trigger))
 							trigger.gameObject.SendMessage("OnTriggerStay", own, SendMessageOptions.DontRequireReceiver);
 				}
