@@ -340,6 +340,7 @@ namespace UnityEngine
 				Component component = due.target as Component;
 				if (component != null)
 					component.gameObject.components.Remove(component);
+				behaviours.Remove(component as MonoBehaviour);
 			}
 			if (pending != null)
 				Load(pending);
