@@ -38,7 +38,7 @@ public class LevelInfo : MonoBehaviour
 	
 	public virtual void ResetArrow ()
 	{
-		int count = Random.Range(0, PickStations.Length - 1);
+		int count = Random.Range(0, PickStations.Length);
 		if (((ParkingController) PickStations[count].GetComponent(typeof(ParkingController))).isDone == false)
 		{
 			ArrowHandler.Target = PickStations[count].transform;

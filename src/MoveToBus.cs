@@ -46,7 +46,7 @@ public class MoveToBus : MonoBehaviour {
 		if(isBusReachedAtPoint)
 		{
 			isBusReachedAtPoint=false;
-			int rendomTime=Random.Range(0,1);
+			float rendomTime=Random.Range(0f,1f);
 			Invoke("ManagePeopleTowardBus",rendomTime);
 		}
 	}
@@ -82,7 +82,7 @@ public class MoveToBus : MonoBehaviour {
 		if(isBusStopAtPoint)
 		{
 			isBusStopAtPoint=false;
-			int rendomTime=Random.Range(0,1);
+			float rendomTime=Random.Range(0f,1f);
 			Invoke("ManagePeopleTowardStation",rendomTime);
 		}
 	}

@@ -249,6 +249,7 @@ namespace UnityEngine
 		private static System.Random random = new System.Random();
 		// The upper bound is left out; equal bounds give the lower one.
 		public static int Range (int min, int max) { return max <= min ? min : random.Next(min, max); }
+		public static float Range (float min, float max) { return min + (float) random.NextDouble() * (max - min); }
 	}
 
 	public static class Application

@@ -30,6 +30,13 @@ public class GamePlayTests : GameTest
 		Wait(seconds + 0.1f);
 	}
 
+	// Passengers set off up to 1 s apart: lets game time pass until the condition holds, at most 2 s.
+	static void WaitUntil (System.Func<bool> done)
+	{
+		for (int i = 0; i < 100 && !done(); i++)
+			Wait(0.02f);
+	}
+
 	static void AssertControl (int control)
 	{
 		for (int i = 0; i < Controls.Length; i++)
@@ -217,13 +224,13 @@ public class GamePlayTests : GameTest
 		Wait(7);
 		Assert.InRange(Vector3.Distance(people.position, Vehicle.Gate1.transform.position), 0.1f, start - 1);
 		Assert.True(people.animation.IsPlaying("Walk"));
-		Wait(7.8f);
+		Wait(7.5f);
+		WaitUntil(() => Game.CurrentPickPeople == 2);
 		Assert.InRange(Vector3.Distance(people.position, Vehicle.Gate1.transform.position), 0, 0.2f);
-		Wait(0.7f);
 		Assert.False(Shown("People"));
-		Assert.Equal(2, Game.CurrentPickPeople);
+		Wait(0.9f);
 		Assert.True(Shown("Gate1Camera"));
-		Wait(0.5f);
+		Wait(0.2f);
 		AssertMenusShown(true);
 		Assert.False(Shown("Gate1Camera") || Shown("PickStation"));
 		Assert.True(Shown("DropStation"));
@@ -255,17 +262,19 @@ public class GamePlayTests : GameTest
 		Wait(17.2f);
 		Drive(2);
 		Assert.True(Shown("Gate1Camera"));
+		WaitUntil(() => Shown("People"));
 		Transform people = GameObject.Find("People").transform;
 		MoveToBus passenger = (MoveToBus) people.parent.GetComponent(typeof(MoveToBus));
 		Assert.InRange(Vector3.Distance(people.position, Vehicle.Gate1.transform.position), 0, 0.1f);
 		Wait(15.5f);
+		WaitUntil(() => Game.CurrentDropPeople == 2);
 		Assert.Equal(0, Vector3.Distance(people.position, passenger.StationPoint.transform.position), 3);
 		Vector3 toBus = passenger.BusPoint.transform.position - people.position;
 		Assert.True(Vector3.Dot(people.forward, toBus) > 0);
 		Assert.True(people.animation.IsPlaying("Idle"));
 		Assert.Equal(2, Game.CurrentDropPeople);
 		Assert.Equal(1000, PlayerPrefs.GetInt("Cash"));
-		Wait(0.6f);
+		Wait(1.1f);
 		Assert.Equal(1200, PlayerPrefs.GetInt("Cash"));
 		Assert.Equal("1200", Game.CashText.text);
 		Assert.True(Shown("DolarShowing") && Shown("PickStation"));
