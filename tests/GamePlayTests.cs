@@ -228,6 +228,7 @@ public class GamePlayTests : GameTest
 		WaitUntil(() => Game.CurrentPickPeople == 2);
 		Assert.InRange(Vector3.Distance(people.position, Vehicle.Gate1.transform.position), 0, 0.2f);
 		Assert.False(Shown("People"));
+		Assert.Equal(2, Game.CurrentPickPeople);
 		Wait(0.9f);
 		Assert.True(Shown("Gate1Camera"));
 		Wait(0.2f);
