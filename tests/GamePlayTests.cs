@@ -93,6 +93,8 @@ public class GamePlayTests : GameTest
 		Assert.False(Shown("ObjectiveDialog"));
 		Wait(0.6f);
 		Assert.Equal("3:00", Game.timeText.text);
+		Wait(5.4f);
+		Assert.Equal("2:55", Game.timeText.text);
 	}
 
 	[Fact]
