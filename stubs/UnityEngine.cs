@@ -7,10 +7,6 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
-// The scripts import these UnityScript and Boo namespaces and use nothing from them.
-namespace UnityScript.Lang { class Unused { } }
-namespace Boo.Lang.Runtime { class Unused { } }
-
 namespace UnityEngine.UI
 {
 	public class Text : Behaviour
