@@ -34,8 +34,4 @@ public class ArrowController : MonoBehaviour
 			transform.LookAt(new Vector3(targetPos.x, transform.position.y, targetPos.z));
 		}
 	}
-
-	public virtual void Main ()
-	{
-	}
 }

@@ -12,8 +12,4 @@ public class DialogEnd : MonoBehaviour
 	{
 		dialogController.SetActive(false);
 	}
-
-	public virtual void Main ()
-	{
-	}
 }

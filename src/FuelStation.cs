@@ -114,8 +114,4 @@ public class FuelStation : MonoBehaviour
 		shade.SetActive(true);
 		isFuelFilling = false;
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -37,8 +37,4 @@ public class GameConstants
 		source.Stop();
 		return source;
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -386,8 +386,4 @@ public class GameController : MonoBehaviour
 		Application.LoadLevel("SelectionScene");
 		GameObject.Find("AdInitializer").SendMessage("ShowBackToMainMenuScreenAddNonStatic");
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

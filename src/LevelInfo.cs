@@ -53,8 +53,4 @@ public class LevelInfo : MonoBehaviour
 			}
 		}
 	}
-	
-	public virtual void Main ()
-	{
-	}
 }

@@ -48,8 +48,4 @@ public class MMController : MonoBehaviour
 		Application.OpenURL("https://play.google.com/store/apps/details?id=com.examplestudio.driver2016.moderntaxi");
 		Debug.Log("MoreApp ......click");
 	}
-
-	public virtual void Main ()
-	{
-	}
 }
