@@ -37,10 +37,10 @@ public class LevelInfo : MonoBehaviour
 	
 	public virtual void ResetArrow ()
 	{
-		int count = Random.Range(0, PickStations.Length);
-		if (((ParkingController) PickStations[count].GetComponent(typeof(ParkingController))).isDone == false)
+		int stationIndex = Random.Range(0, PickStations.Length);
+		if (((ParkingController) PickStations[stationIndex].GetComponent(typeof(ParkingController))).isDone == false)
 		{
-			ArrowHandler.Target = PickStations[count].transform;
+			ArrowHandler.Target = PickStations[stationIndex].transform;
 		}
 		else
 		{

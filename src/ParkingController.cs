@@ -69,9 +69,9 @@ public class ParkingController : MonoBehaviour {
 	public virtual void OnTriggerStay (Collider other) {
 		// Speed along the bus's facing. The stop counts only within [-0.1, 0.1), and
 		// isReachedAtStop keeps this per-frame trigger from handling the same stop twice.
-		float d1=Vector3.Dot(Bus.rigidbody.velocity,Bus.transform.forward);
+		float forwardSpeed=Vector3.Dot(Bus.rigidbody.velocity,Bus.transform.forward);
 		Debug.Log("other "+other.name);
-		if((d1<0.1f)&&(d1>=-0.1f)){
+		if((forwardSpeed<0.1f)&&(forwardSpeed>=-0.1f)){
 			if(isReachedAtStop==false)
 			{
 				controllerScript.HandBreakDownEI(1);
@@ -132,10 +132,9 @@ public class ParkingController : MonoBehaviour {
 		// flagged. For example, 3 boarded with 4 already picked and 6 needed gives 7, which is
 		// clamped to 6.
 		int count=0;
-		bool b=true;
 		for(int i=0;i<People.Length;i++){
 			MoveToBus moveToBus=People[i].GetComponent(typeof(MoveToBus)) as MoveToBus;
-			if(moveToBus.isPoliceInBus==b){
+			if(moveToBus.isPoliceInBus){
 				count++;
 				Debug.Log("count "+count+"People.Length "+People.Length);
 				if(count==People.Length){
@@ -210,10 +209,9 @@ public class ParkingController : MonoBehaviour {
 	public virtual void DropPeopleChecking(){
 		
 		int count=0;
-		bool b=true;
 		for(int i=0;i<People.Length;i++){
 			MoveToBus moveToBus=People[i].GetComponent(typeof(MoveToBus)) as MoveToBus;
-			if(moveToBus.isPoliceOutBus==b){
+			if(moveToBus.isPoliceOutBus){
 				count++;
 				Debug.Log("count "+count+"People.Length "+People.Length);
 				if(count==People.Length){
