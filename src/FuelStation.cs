@@ -64,8 +64,8 @@ public class FuelStation : MonoBehaviour
 						Invoke("FuelCompleted", 5);
 						controllerScript.HandBreakDownEI(1.0f);
 						controllerScript.HandBreakEB(true);
-						controllerScript.RaceClick((0.0f));
-						controllerScript.BreaknReverseClick((0.0f));
+						controllerScript.RaceClick(0.0f);
+						controllerScript.BreaknReverseClick(0.0f);
 						MainCamera.enabled = false;
 						G1Camera.SetActive(true);
 						DriveController.SetActive(false);

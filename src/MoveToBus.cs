@@ -46,8 +46,7 @@ public class MoveToBus : MonoBehaviour {
 		if(isBusReachedAtPoint)
 		{
 			isBusReachedAtPoint=false;
-			float rendomTime=Random.Range(0f,1f);
-			Invoke("ManagePeopleTowardBus",rendomTime);
+			Invoke("ManagePeopleTowardBus",Random.Range(0f,1f));
 		}
 	}
 	
@@ -82,8 +81,7 @@ public class MoveToBus : MonoBehaviour {
 		if(isBusStopAtPoint)
 		{
 			isBusStopAtPoint=false;
-			float rendomTime=Random.Range(0f,1f);
-			Invoke("ManagePeopleTowardStation",rendomTime);
+			Invoke("ManagePeopleTowardStation",Random.Range(0f,1f));
 		}
 	}
 	
